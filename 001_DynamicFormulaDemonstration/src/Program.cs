@@ -1,0 +1,33 @@
+using System;
+
+namespace DynamicFormulaDemonstration
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            while (true)
+            {
+                Console.WriteLine("Input formula to parse or exit...");
+                string input = Console.ReadLine();
+                // ReadLine returns null at end of input, so a closed or redirected stream stops
+                // the loop instead of failing; the match on "exit" is exact and case-sensitive.
+                if (input == null || input.Equals("exit"))
+                {
+                    return;
+                }
+                try
+                {
+                    DynamicFormula.Formula f = new DynamicFormula.Formula(input);
+                    // An empty Hashtable means no variables are set.
+                    Console.WriteLine(input + " = " + f.evaluate(new System.Collections.Hashtable()));
+                }
+                catch (Exception)
+                {
+                    Console.WriteLine("Error parsing formula, check the syntax and try again");
+                }
+                Console.WriteLine("");
+            }
+        }
+    }
+}
