@@ -125,10 +125,11 @@ namespace DynamicFormula
 						int compareOp2 = Formula.OperatorValue(input[i]);
 						// Operators on the stack are popped only when the new one binds strictly
 						// looser. Equal precedence stays stacked, which in a right-to-left scan
-						// makes "a - b - c" group as "a - (b - c)".
+						// makes "a - b - c" group as "(a - b) - c".
 						if (compareOp2 < compareOp1) {
-							// Popping stops at a ")" so operators inside a bracket stay inside it.
-							while (tempStorage.Count > 0 && !(tempStorage.Peek().Equals(")"))) {
+							// Popping stops at a ")" so operators inside a bracket stay inside it,
+							// and at an operator that binds no tighter than the new one.
+							while (tempStorage.Count > 0 && !(tempStorage.Peek().Equals(")")) && Formula.OperatorValue(tempStorage.Peek().ToString().ToCharArray()[0]) > compareOp2) {
 								output = tempStorage.Pop().ToString() + " " + output;
 							}
 							tempStorage.Push(input[i].ToString());

@@ -94,9 +94,7 @@ namespace DynamicFormula
         	
 				counter +=1 ;
 			}
-			// Double.Parse uses the current culture, so the decimal point has to match that
-			// culture's separator.
-			value = Double.Parse(variableName);	
+			value = Double.Parse(variableName, System.Globalization.CultureInfo.InvariantCulture);	
 			return s.Substring(counter).Trim();
 		}
 
