@@ -16,15 +16,17 @@ namespace DynamicFormulaDemonstration
                 {
                     return;
                 }
+                DynamicFormula.Formula f = null;
                 try
                 {
-                    DynamicFormula.Formula f = new DynamicFormula.Formula(input);
+                    f = new DynamicFormula.Formula(input);
                     // An empty Hashtable means no variables are set.
                     Console.WriteLine(input + " = " + f.evaluate(new System.Collections.Hashtable()));
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    Console.WriteLine("Error parsing formula, check the syntax and try again");
+                    // f is still null only when parsing failed; otherwise evaluation did.
+                    Console.WriteLine(f == null ? "Error parsing formula, check the syntax and try again" : "Error evaluating formula: " + e.Message);
                 }
                 Console.WriteLine("");
             }
