@@ -21,58 +21,58 @@ namespace DynamicFormula
 		{
 			s = s.Trim();
 			int counter = 0;
-			string variableName = "";
+			string valueString = "";
 			bool hasDecimal = false;
 			while (counter < s.Length) 
 			{
 				if (s[counter].Equals('0')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('1')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('2')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('3')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('4')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('5')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('6')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('7')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('8')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 
 				else if (s[counter].Equals('9')) 
 				{
-					variableName += s[counter];
+					valueString += s[counter];
 				}
 				else if (s[counter].Equals('.')) 
 				{
@@ -80,7 +80,7 @@ namespace DynamicFormula
 					if (!hasDecimal) 
 					{
 						hasDecimal = true;
-						variableName += s[counter];
+						valueString += s[counter];
 					}
 					else 
 					{
@@ -94,7 +94,7 @@ namespace DynamicFormula
         	
 				counter +=1 ;
 			}
-			value = Double.Parse(variableName, System.Globalization.CultureInfo.InvariantCulture);	
+			value = Double.Parse(valueString, System.Globalization.CultureInfo.InvariantCulture);	
 			return s.Substring(counter).Trim();
 		}
 
